@@ -1,0 +1,11 @@
+using System.Net.Http;
+using System.Threading.Tasks;
+using Microsoft.AspNetCore.Mvc;
+
+namespace WebApplicationBedsRateApi.Interfaces
+{
+    public interface IHotelBedsTestService
+    {
+        Task<IActionResult> GetTestConnectionHotelBeds();
+    }
+}

@@ -1,0 +1,9 @@
+namespace WebApplicationBedsRateApi.Models
+{
+    public class BookingFilterDetail
+    {
+        public string bookingId { get; set; }
+        public string language { get; set; }
+        public string cancellationFlag { get; set; }
+    }
+}

@@ -1,0 +1,7 @@
+namespace WebApplicationBedsRateApi.Models
+{
+    public class CountryFilter : ContentFilter
+    {
+        public CountryFilter() { }
+    }
+}

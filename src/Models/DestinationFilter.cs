@@ -1,0 +1,7 @@
+namespace WebApplicationBedsRateApi.Models
+{
+    public class DestinationFilter : ContentFilter
+    {
+        public string[] countryCodes { get; set; }
+    }
+}

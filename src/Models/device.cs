@@ -1,0 +1,9 @@
+namespace WebApplicationBedsRateApi.Models
+{
+    public class device
+    {
+        public string id { get; set; }
+        public string ip { get; set; }
+        public string userAgent { get; set; }
+    }
+}

@@ -1,0 +1,7 @@
+namespace WebApplicationBedsRateApi.Models
+{
+    public class hotels
+    {
+        public int[] hotel { get; set; }
+    }
+}
