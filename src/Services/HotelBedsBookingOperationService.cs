@@ -10,7 +10,6 @@ using System.Threading.Tasks;
 using WebApplicationBedsRateApi.Helpers;
 using WebApplicationBedsRateApi.Interfaces;
 using WebApplicationBedsRateApi.Models;
-using WebApplicationBedsRateApi.Models.ErrorModel;
 using WebApplicationBedsRateApi.ViewModels;
 
 namespace WebApplicationBedsRateApi.Services

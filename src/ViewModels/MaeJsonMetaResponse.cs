@@ -1,0 +1,7 @@
+namespace WebApplicationBedsRateApi.ViewModels
+{
+    public class MaeJsonMetaResponse
+    {
+        public MaeJsonPagination pagination { get; set; }
+    }
+}

@@ -1,0 +1,8 @@
+namespace WebApplicationBedsRateApi.ViewModels
+{
+    public class MaeParseStringViewModel
+    {
+        public int nResult { get; set; }
+        public string sJsonResult { get; set; }
+    }
+}

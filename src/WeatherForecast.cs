@@ -1,0 +1,10 @@
+namespace WebApplicationBedsRateApi;
+
+public class WeatherForecast
+{
+    public DateTime Date { get; set; }
+
+    public int TemperatureC { get; set; }
+
+    public string Summary { get; set; }
+}
