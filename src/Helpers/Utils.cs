@@ -291,7 +291,7 @@ namespace WebApplicationBedsRateApi.Helpers
             JwtSecurityTokenHandler tokenHandler = new JwtSecurityTokenHandler();
             try
             {
-                tokenHandler.ValidateToken(token,
+                var principal = tokenHandler.ValidateToken(token,
                     new TokenValidationParameters
                     {
                         ValidateIssuerSigningKey = true,
@@ -300,8 +300,6 @@ namespace WebApplicationBedsRateApi.Helpers
                         IssuerSigningKey = new SymmetricSecurityKey(Encoding.UTF8.GetBytes(secret)),
                     },
                     out SecurityToken validatedToken);
-                var secToken = validatedToken as JwtSecurityToken;
-                var principal = new ClaimsPrincipal(new ClaimsIdentity(secToken.Claims));
                 return principal;
             }
             catch (Exception)

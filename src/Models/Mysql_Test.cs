@@ -6,8 +6,9 @@ namespace WebApplicationBedsRateApi.Models
     [DataContract]
     public class Mysql_Test
     {
-        [Key]
+        [DataMember, Key]
         public int iIdTest { get; set; }
+        [DataMember]
         public string vcTest { get; set; }
     }
 }
