@@ -177,12 +177,9 @@ namespace WebApplicationBedsRateApi.Helpers
 
                 if (typeObject.Contains("[]"))
                 {
-                    foreach (var value in ((System.Array)valueObject))
+                    if (valueObject != null)
                     {
-                        if (value != null)
-                        {
-                            stringBuilderUri.Append(Uri.EscapeDataString(value.ToString()));
-                        }
+                        stringBuilderUri.Append(string.Join(",", ((System.Array)valueObject).Cast<object>().Where(value => value != null).Select(value => Uri.EscapeDataString(value.ToString()))));
                     }
                 }
                 else if (valueObject != null)
@@ -308,13 +305,12 @@ namespace WebApplicationBedsRateApi.Helpers
             }
         }
 
-        public static Newtonsoft.Json.Linq.JObject? GetJsonStructureResponse(byte[] gzipBytes)
+        public static Newtonsoft.Json.Linq.JObject? GetJsonStructureResponse(byte[] jsonBytes)
         {
             try
             {
-                MemoryStream byteStream = new MemoryStream(gzipBytes);
-                using GZipStream stream = new GZipStream(byteStream, CompressionMode.Decompress);
-                using StreamReader reader = new StreamReader(stream);
+                MemoryStream byteStream = new MemoryStream(jsonBytes);
+                using StreamReader reader = new StreamReader(byteStream);
                 String draft = reader.ReadToEnd().ToString();
                 var jsonStructureResult = Newtonsoft.Json.Linq.JObject.Parse(draft);
 
