@@ -144,7 +144,7 @@ namespace WebApplicationBedsRateApi.Controllers
                 end = _end
             };
 
-            var response = await _HotelBedsBookingOperationService.BookingList(Filter);
+            var response = await _HotelBedsBookingOperationService.BookingReconfirmationList(Filter);
             return response;
         }
 

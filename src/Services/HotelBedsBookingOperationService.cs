@@ -140,9 +140,8 @@ namespace WebApplicationBedsRateApi.Services
         }
 
         /// <summary>
-        /// The booking id becomes a path segment, and the language value is appended after "?"
-        /// exactly as given, so it must already be a complete "name=value" pair; for example
-        /// bookingId "1-234" with language "language=ENG" gives ".../1-234?language=ENG".
+        /// The booking id becomes a path segment and the language the "language" query value; for
+        /// example bookingId "1-234" with language "ENG" gives ".../1-234?language=ENG".
         /// </summary>
         public async Task<IActionResult> GetBooking(BookingFilterDetail BookingFilterDetail)
         {
@@ -156,7 +155,7 @@ namespace WebApplicationBedsRateApi.Services
                 // Neither value is escaped, so an id containing "/", "?" or "#" changes the path;
                 // a null bookingId leaves the segment empty and produces a ".../?..." address.
                 httpRequestMessage.RequestUri = new Uri
-                    (string.Format("{0}{1}/{2}?{3}", value.HotelBedsApitestUrl, value.HotelBedsBookingOperationUrl, BookingFilterDetail.bookingId, BookingFilterDetail.language));
+                    (string.Format("{0}{1}/{2}?language={3}", value.HotelBedsApitestUrl, value.HotelBedsBookingOperationUrl, BookingFilterDetail.bookingId, BookingFilterDetail.language));
 
                 httpRequestMessage.Headers.Add("Accept", "application/json");
                 httpRequestMessage.Headers.Add("Accept-Encoding", "gzip");
@@ -232,9 +231,8 @@ namespace WebApplicationBedsRateApi.Services
         }
 
         /// <summary>
-        /// The id, cancellationFlag and language values are joined into the address with "?" and
-        /// "&amp;" exactly as given, so both of the last two must arrive as complete "name=value"
-        /// pairs; for example ".../1-234?cancellationFlag=CANCELLATION&amp;language=ENG".
+        /// The id becomes a path segment, cancellationFlag and language the query values of those
+        /// names; for example ".../1-234?cancellationFlag=CANCELLATION&amp;language=ENG".
         /// </summary>
         public async Task<IActionResult> DeleteBooking(BookingFilterDetail BookingFilterDetail)
         {
@@ -244,11 +242,9 @@ namespace WebApplicationBedsRateApi.Services
             try
             {
                 HttpRequestMessage httpRequestMessage = new HttpRequestMessage();
-                // This request is sent as GET, so the operation depends entirely on the address
-                // built from the filter values.
-                httpRequestMessage.Method = HttpMethod.Get;
+                httpRequestMessage.Method = HttpMethod.Delete;
                 httpRequestMessage.RequestUri = new Uri
-                    (string.Format("{0}{1}/{2}?{3}&{4}", value.HotelBedsApitestUrl, value.HotelBedsBookingOperationUrl, BookingFilterDetail.bookingId, BookingFilterDetail.cancellationFlag, BookingFilterDetail.language));
+                    (string.Format("{0}{1}/{2}?cancellationFlag={3}&language={4}", value.HotelBedsApitestUrl, value.HotelBedsBookingOperationUrl, BookingFilterDetail.bookingId, BookingFilterDetail.cancellationFlag, BookingFilterDetail.language));
 
                 httpRequestMessage.Headers.Add("Accept", "application/json");
                 httpRequestMessage.Headers.Add("Accept-Encoding", "gzip");
