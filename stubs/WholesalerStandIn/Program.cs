@@ -12,7 +12,7 @@ var app = builder.Build();
 app.UseResponseCompression();
 
 string key = app.Configuration["ApiKey"], secret = app.Configuration["Secret"];
-var data = JsonNode.Parse(File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "data.json")))!;
+var data = JsonNode.Parse(File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "data.json")));
 
 // The signature is the SHA-256 hex of key + secret + the Unix second; a few minutes' drift pass.
 app.Use(async (context, next) =>
@@ -39,7 +39,8 @@ app.MapGet("/content/locations/countries", (HttpRequest request) =>
 app.MapGet("/content/locations/destinations", (HttpRequest request) =>
     Stand.Page(request, "destinations", Stand.Filter(data["destinations"], request, ("codes", "code"), ("countryCodes", "countryCode"))));
 app.MapGet("/content/types/{type}", (string type, HttpRequest request) =>
-    data["types"]![type] is JsonArray list ? Stand.Page(request, type, Stand.Filter(list, request, ("codes", "code"))) : Results.NotFound());
+    data["types"][type] is JsonArray list ? Stand.Page(request, type, Stand.Filter(list, request, ("codes", "code"))) : Results.NotFound());
+app.MapBookings(data);
 
 app.Run();
 
@@ -49,13 +50,14 @@ static class Stand
 
     public static JsonObject Audit() => new JsonObject { ["processTime"] = "1", ["timestamp"] = DateTime.UtcNow.ToString("yyyy-MM-dd HH:mm:ss.fff"), ["environment"] = "[stand-in]" };
 
-    // The comma-separated values of a query key; an empty value means the key was not given.
-    public static HashSet<string> Values(HttpRequest request, string name) =>
-        string.Join(",", request.Query[name].ToArray()).Split(',', StringSplitOptions.RemoveEmptyEntries | StringSplitOptions.TrimEntries).ToHashSet(StringComparer.OrdinalIgnoreCase);
+    // Whether the value is one of the comma-separated values of a query key; an empty value means the key was not given.
+    public static bool In(HttpRequest request, string name, JsonNode value) =>
+        string.Join(",", request.Query[name].ToArray()).Split(',', StringSplitOptions.RemoveEmptyEntries | StringSplitOptions.TrimEntries) is var wanted
+        && (wanted.Length == 0 || wanted.Contains(value?.ToString() ?? "", StringComparer.OrdinalIgnoreCase));
 
     // Keeps the items whose field is one of the values given under each query key.
     public static List<JsonNode> Filter(JsonNode list, HttpRequest request, params (string query, string field)[] filters) =>
-        list.AsArray().Where(item => filters.All(f => Values(request, f.query) is var wanted && (wanted.Count == 0 || wanted.Contains(item![f.field]!.ToString())))).ToList()!;
+        list.AsArray().Where(item => filters.All(f => In(request, f.query, item[f.field]))).ToList();
 
     // from/to are 1-based and inclusive; 0 or nothing gives the first page of up to 100.
     public static IResult Page(HttpRequest request, string name, List<JsonNode> items)
