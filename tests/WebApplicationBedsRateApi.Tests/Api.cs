@@ -15,6 +15,16 @@ namespace WebApplicationBedsRateApi.Tests
 
         public static async Task<JObject> ReadAsync(this Task<HttpResponseMessage> response) => JObject.Parse(await (await response).Content.ReadAsStringAsync());
 
+        /// <summary>
+        /// The wholesaler's answer that a MaeParseStringViewModel carries, once nResult says it came.
+        /// </summary>
+        public static async Task<JObject> WholesalerAnswerAsync(this Task<HttpResponseMessage> call)
+        {
+            var response = await call.ReadAsync();
+            Assert.Equal(1, (int)response["nResult"]);
+            return JObject.Parse((string)response["sJsonResult"]);
+        }
+
         public static string Unique() => Guid.NewGuid().ToString("N").Substring(0, 12);
 
         public static object NewAgency(string sNroDocumento, string sUsuario) => new

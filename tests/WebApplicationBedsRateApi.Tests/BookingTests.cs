@@ -17,32 +17,25 @@ namespace WebApplicationBedsRateApi.Tests
             _factory = factory;
         }
 
-        private static async Task<JObject> SendAsync(Task<HttpResponseMessage> call)
-        {
-            var response = await call.ReadAsync();
-            Assert.Equal(1, (int)response["nResult"]);
-            return JObject.Parse((string)response["sJsonResult"]);
-        }
-
         private static Task<JObject> BookAsync(HttpClient client, string clientReference) =>
-            SendAsync(client.PostAsync("api/HotelBedsBookingApi/BookingConfirmation", Api.Json(new
+            client.PostAsync("api/HotelBedsBookingApi/BookingConfirmation", Api.Json(new
             {
                 holder = new { name = "Ana", surname = "Paz" }, clientReference, remark = "Late arrival",
                 rooms = new[] { new { rateKey = RateKeyHotel2, paxes = new[] { new { roomId = 1, type = "AD", age = 30, name = "Ana", surname = "Paz" } } } }
-            })));
+            })).WholesalerAnswerAsync();
 
         private static async Task<JObject> GetBookingAsync(HttpClient client, string reference) =>
-            (JObject)(await SendAsync(client.GetAsync($"api/HotelBedsBookingApi/GetBooking?_bookingId={reference}&_language=ENG")))["booking"];
+            (JObject)(await client.GetAsync($"api/HotelBedsBookingApi/GetBooking?_bookingId={reference}&_language=ENG").WholesalerAnswerAsync())["booking"];
 
         [Fact]
         public async Task HotelAvailability_PricesTheRatesOfBothHotels()
         {
             var (client, _) = await Api.SignInNewAgencyAsync(_factory);
 
-            var answer = await SendAsync(client.PostAsync("api/HotelBedsBookingApi/HotelAvailability", Api.Json(new
+            var answer = await client.PostAsync("api/HotelBedsBookingApi/HotelAvailability", Api.Json(new
             {
                 stay = new { checkIn = "2027-03-01", checkOut = "2027-03-04" }, occupancies = new[] { new { rooms = 2, adults = 2, children = 0 } }, hotels = new { hotel = new[] { 1, 2 } }
-            })));
+            })).WholesalerAnswerAsync();
 
             var hotels = answer["hotels"]["hotels"];
             Assert.Equal(new[] { 1, 2 }, hotels.Select(hotel => (int)hotel["code"]));
@@ -55,7 +48,7 @@ namespace WebApplicationBedsRateApi.Tests
         {
             var (client, _) = await Api.SignInNewAgencyAsync(_factory);
 
-            var answer = await SendAsync(client.PostAsync("api/HotelBedsBookingApi/CheckRates", Api.Json(new { rooms = new[] { new { rateKey = RateKeyHotel2 } } })));
+            var answer = await client.PostAsync("api/HotelBedsBookingApi/CheckRates", Api.Json(new { rooms = new[] { new { rateKey = RateKeyHotel2 } } })).WholesalerAnswerAsync();
             Assert.Equal(360m, (decimal)answer["hotel"]["totalNet"]);
 
             var refused = await client.PostAsync("api/HotelBedsBookingApi/CheckRates", Api.Json(new { rooms = new[] { new { rateKey = "made-up" } } })).ReadAsync();
@@ -82,7 +75,7 @@ namespace WebApplicationBedsRateApi.Tests
             await BookAsync(client, clientReference);
             await BookAsync(client, clientReference);
 
-            var page = await SendAsync(client.GetAsync($"api/HotelBedsBookingApi/BookingList?_filterType=CREATION&_start={today}&_end={today}&_clientReference={clientReference}&_from=2&_to=2"));
+            var page = await client.GetAsync($"api/HotelBedsBookingApi/BookingList?_filterType=CREATION&_start={today}&_end={today}&_clientReference={clientReference}&_from=2&_to=2").WholesalerAnswerAsync();
 
             Assert.Equal(2, (int)page["total"]);
             Assert.Single(page["bookings"]);
@@ -96,7 +89,7 @@ namespace WebApplicationBedsRateApi.Tests
             string second = (string)(await BookAsync(client, Api.Unique()))["booking"]["reference"];
             await BookAsync(client, Api.Unique());
 
-            var list = await SendAsync(client.GetAsync($"api/HotelBedsBookingApi/BookingReconfirmationList?_references={first}&_references={second}"));
+            var list = await client.GetAsync($"api/HotelBedsBookingApi/BookingReconfirmationList?_references={first}&_references={second}").WholesalerAnswerAsync();
 
             Assert.Equal(new[] { first, second }, list["bookings"].Select(booking => (string)booking["reference"]));
         }
@@ -108,10 +101,10 @@ namespace WebApplicationBedsRateApi.Tests
             string clientReference = Api.Unique();
             string reference = (string)(await BookAsync(client, clientReference))["booking"]["reference"];
 
-            await SendAsync(client.PutAsync("api/HotelBedsBookingApi/BookingConfirmationChange", Api.Json(new
+            await client.PutAsync("api/HotelBedsBookingApi/BookingConfirmationChange", Api.Json(new
             {
                 holder = new { name = "Eva", surname = "Rios" }, clientReference, remark = "Early arrival"
-            })));
+            })).WholesalerAnswerAsync();
 
             var changed = await GetBookingAsync(client, reference);
             Assert.Equal("Rios", (string)changed["holder"]["surname"]);
@@ -124,11 +117,11 @@ namespace WebApplicationBedsRateApi.Tests
             var (client, _) = await Api.SignInNewAgencyAsync(_factory);
             string reference = (string)(await BookAsync(client, Api.Unique()))["booking"]["reference"];
 
-            var simulated = await SendAsync(client.DeleteAsync($"api/HotelBedsBookingApi/DeleteBooking?_bookingId={reference}&_cancellationFlag=SIMULATION&_language=ENG"));
+            var simulated = await client.DeleteAsync($"api/HotelBedsBookingApi/DeleteBooking?_bookingId={reference}&_cancellationFlag=SIMULATION&_language=ENG").WholesalerAnswerAsync();
             Assert.Equal("CANCELLED", (string)simulated["booking"]["status"]);
             Assert.Equal("CONFIRMED", (string)(await GetBookingAsync(client, reference))["status"]);
 
-            await SendAsync(client.DeleteAsync($"api/HotelBedsBookingApi/DeleteBooking?_bookingId={reference}&_cancellationFlag=CANCELLATION&_language=ENG"));
+            await client.DeleteAsync($"api/HotelBedsBookingApi/DeleteBooking?_bookingId={reference}&_cancellationFlag=CANCELLATION&_language=ENG").WholesalerAnswerAsync();
             Assert.Equal("CANCELLED", (string)(await GetBookingAsync(client, reference))["status"]);
         }
     }

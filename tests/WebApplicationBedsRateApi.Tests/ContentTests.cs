@@ -20,9 +20,7 @@ namespace WebApplicationBedsRateApi.Tests
         private async Task<JObject> ListAsync(string route)
         {
             var (client, _) = await Api.SignInNewAgencyAsync(_factory);
-            var response = await client.GetAsync("api/HotelBedsContentApi/" + route).ReadAsync();
-            Assert.Equal(1, (int)response["nResult"]);
-            return JObject.Parse((string)response["sJsonResult"]);
+            return await client.GetAsync("api/HotelBedsContentApi/" + route).WholesalerAnswerAsync();
         }
 
         private static IEnumerable<string> Codes(JToken list) => list.Select(item => (string)item["code"]);
@@ -32,10 +30,9 @@ namespace WebApplicationBedsRateApi.Tests
         {
             var (client, _) = await Api.SignInNewAgencyAsync(_factory);
 
-            var response = await client.GetAsync("api/HotelBedsTest/status").ReadAsync();
+            var answer = await client.GetAsync("api/HotelBedsTest/status").WholesalerAnswerAsync();
 
-            Assert.Equal(1, (int)response["nResult"]);
-            Assert.Equal("OK", (string)JObject.Parse((string)response["sJsonResult"])["status"]);
+            Assert.Equal("OK", (string)answer["status"]);
         }
 
         [Fact]
