@@ -7,6 +7,7 @@ static class Bookings
     public static void MapBookings(this WebApplication app, JsonNode data)
     {
         var bookings = new List<JsonObject>();
+        JsonObject Find(string reference) => bookings.FirstOrDefault(booking => (string)booking["reference"] == reference);
 
         app.MapPost("/booking/hotels", async (HttpRequest request) =>
         {
@@ -73,7 +74,7 @@ static class Bookings
         app.MapGet("/booking/bookings/{reference}", (string reference) =>
         {
             lock (bookings)
-                return bookings.FirstOrDefault(booking => (string)booking["reference"] == reference) is { } found ? Answer(found) : Refuse(404, "No booking " + reference);
+                return Find(reference) is { } found ? Answer(found) : Refuse(404, "No booking " + reference);
         });
 
         // Changes the holder, the remark and the paxes of each room (found by its rateKey) of the confirmed booking with the body's clientReference.
@@ -102,7 +103,7 @@ static class Bookings
             string flag = request.Query["cancellationFlag"];
             lock (bookings)
             {
-                var booking = bookings.FirstOrDefault(booking => (string)booking["reference"] == reference);
+                var booking = Find(reference);
                 if (booking == null || (flag != "CANCELLATION" && flag != "SIMULATION"))
                 {
                     return Refuse(booking == null ? 404 : 400, "A known reference and cancellationFlag CANCELLATION or SIMULATION are needed");
