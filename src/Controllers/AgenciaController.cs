@@ -60,8 +60,10 @@ namespace WebApplicationBedsRateApi.Controllers
                 return BadRequest(new Response<string>("Bad request."));
 
 
-            var rolv = User.Identity.Name.Split("|")[1];
+            var rolv = User.Identity.Name.Split("|")[3];
             int rol = int.Parse(rolv);
+            if (rol != 1 || int.Parse(User.Identity.Name.Split("|")[1]) != id)
+                return Forbid();
 
             var Result = await _mysqlAgenciaService.UpdateAgencia(id, agencia);
             return Result;

@@ -39,7 +39,7 @@ namespace WebApplicationBedsRateApi.Controllers
         public async Task<IActionResult> SetUserCredentialLoginAsync([FromBody] MyUsuarioViewModel User)
         {
             MyUsuarioAgenciaViewModel mysqlUsuarioLogin = await _mysqlUsuarioService.GetUserLoginAsync(User);
-            if (mysqlUsuarioLogin == null)
+            if (mysqlUsuarioLogin == null || !mysqlUsuarioLogin.bActivo || !mysqlUsuarioLogin.Agencia.bActivoAgencia)
             {
                 return Ok(new MaeJsonListDataResponse { result = 0, data = null, meta = null });
             }
@@ -79,6 +79,10 @@ namespace WebApplicationBedsRateApi.Controllers
             var iIdUsuario = Convert.ToInt32(user.Split('|')[0].ToString());              
 
             var mysqlUsuario = await _mysqlUsuarioService.GetUserCredentialsbyIdAsync(iIdUsuario);
+            if (mysqlUsuario == null || !mysqlUsuario.bActivo || !mysqlUsuario.Agencia.bActivoAgencia)
+            {
+                return Ok(new MaeJsonListDataResponse { result = 0, data = null, meta = null });
+            }
 
             var tokenHandler = new JwtSecurityTokenHandler();
             var key = System.Text.Encoding.ASCII.GetBytes(_appSettings.Secret);

@@ -67,10 +67,16 @@ namespace WebApplicationBedsRateApi.Tests
             agencia["sRazonSocial"] = "Renombrada";
             agencia["bActivo"] = false;
             Assert.Equal(HttpStatusCode.OK, (await client.PutAsync($"api/agencia/{nIdAgencia}", Api.Json(agencia))).StatusCode);
-            Assert.Equal(HttpStatusCode.NotFound, (await client.PutAsync($"api/agencia/{nIdAgencia + 1}", Api.Json(agencia))).StatusCode);
+            var mismatched = (JObject)agencia.DeepClone();
+            mismatched["nIdAgencia"] = nIdAgencia + 1;
+            Assert.Equal(HttpStatusCode.NotFound, (await client.PutAsync($"api/agencia/{nIdAgencia}", Api.Json(mismatched))).StatusCode);
+            var (other, _) = await Api.SignInNewAgencyAsync(_factory);
+            Assert.Equal(HttpStatusCode.Forbidden, (await other.PutAsync($"api/agencia/{nIdAgencia}", Api.Json(agencia))).StatusCode);
 
             Assert.Equal("Renombrada", (string)(await client.GetAsync($"api/agencia/{nIdAgencia}").ReadAsync())["data"]["sRazonSocial"]);
             Assert.Equal(0, (int)(await client.PostAsync("api/security/getUserCredentials", null).ReadAsync())["result"]);
+            Assert.Equal(0, (int)(await client.PostAsync("api/security/refreshToken", null).ReadAsync())["result"]);
+            Assert.Equal(0, (int)(await client.PostAsync("api/security/authenticate", Api.Json(new { sUsuario = user["sUsuario"], sPassword = "Secreta1" })).ReadAsync())["result"]);
         }
 
         [Fact]
@@ -87,6 +93,10 @@ namespace WebApplicationBedsRateApi.Tests
             Assert.Equal(1, (int)added["result"]);
             var signedIn = await client.PostAsync("api/security/authenticate", Api.Json(new { sUsuario, sPassword = "Clave2" })).ReadAsync();
             Assert.Equal((int)user["agencia"]["nIdAgencia"], (int)signedIn["data"]["agencia"]["nIdAgencia"]);
+            var luisClient = _factory.CreateClient();
+            luisClient.DefaultRequestHeaders.Authorization = new AuthenticationHeaderValue("Bearer", (string)signedIn["data"]["sTokenSecurity"]);
+            var agencia = (await client.GetAsync($"api/agencia/{user["agencia"]["nIdAgencia"]}").ReadAsync())["data"];
+            Assert.Equal(HttpStatusCode.Forbidden, (await luisClient.PutAsync($"api/agencia/{agencia["nIdAgencia"]}", Api.Json(agencia))).StatusCode);
 
             var users = (JArray)(await client.GetAsync("api/usuario").ReadAsync())["data"];
             Assert.Equal(2, users.Count);
