@@ -90,7 +90,7 @@ namespace WebApplicationBedsRateApi.Services
             {
                 // The exception is logged and then rethrown unchanged, so the caller never gets an
                 // nResult 0 envelope for transport or configuration failures.
-                _logger.LogError(e.Message, e);
+                _logger.LogError(e, "{Message}", e.Message);
                 throw;
             }
 
@@ -134,7 +134,7 @@ namespace WebApplicationBedsRateApi.Services
             }
             catch (Exception e)
             {
-                _logger.LogError(e.Message, e);
+                _logger.LogError(e, "{Message}", e.Message);
                 throw;
             }
         }
@@ -152,10 +152,10 @@ namespace WebApplicationBedsRateApi.Services
             {
                 HttpRequestMessage httpRequestMessage = new HttpRequestMessage();
                 httpRequestMessage.Method = HttpMethod.Get;
-                // Neither value is escaped, so an id containing "/", "?" or "#" changes the path;
-                // a null bookingId leaves the segment empty and produces a ".../?..." address.
+                // The id is escaped into its one path segment; a null bookingId leaves the segment
+                // empty and produces a ".../?..." address.
                 httpRequestMessage.RequestUri = new Uri
-                    (string.Format("{0}{1}/{2}?language={3}", value.HotelBedsApitestUrl, value.HotelBedsBookingOperationUrl, BookingFilterDetail.bookingId, BookingFilterDetail.language));
+                    (string.Format("{0}{1}/{2}?language={3}", value.HotelBedsApitestUrl, value.HotelBedsBookingOperationUrl, Uri.EscapeDataString(BookingFilterDetail.bookingId ?? ""), BookingFilterDetail.language));
 
                 httpRequestMessage.Headers.Add("Accept", "application/json");
                 httpRequestMessage.Headers.Add("Accept-Encoding", "gzip");
@@ -182,7 +182,7 @@ namespace WebApplicationBedsRateApi.Services
             }
             catch (Exception e)
             {
-                _logger.LogError(e.Message, e);
+                _logger.LogError(e, "{Message}", e.Message);
                 throw;
             }
         }
@@ -224,7 +224,7 @@ namespace WebApplicationBedsRateApi.Services
             }
             catch (Exception e)
             {
-                _logger.LogError(e.Message, e);
+                _logger.LogError(e, "{Message}", e.Message);
                 throw;
             }
 
@@ -244,7 +244,7 @@ namespace WebApplicationBedsRateApi.Services
                 HttpRequestMessage httpRequestMessage = new HttpRequestMessage();
                 httpRequestMessage.Method = HttpMethod.Delete;
                 httpRequestMessage.RequestUri = new Uri
-                    (string.Format("{0}{1}/{2}?cancellationFlag={3}&language={4}", value.HotelBedsApitestUrl, value.HotelBedsBookingOperationUrl, BookingFilterDetail.bookingId, BookingFilterDetail.cancellationFlag, BookingFilterDetail.language));
+                    (string.Format("{0}{1}/{2}?cancellationFlag={3}&language={4}", value.HotelBedsApitestUrl, value.HotelBedsBookingOperationUrl, Uri.EscapeDataString(BookingFilterDetail.bookingId ?? ""), BookingFilterDetail.cancellationFlag, BookingFilterDetail.language));
 
                 httpRequestMessage.Headers.Add("Accept", "application/json");
                 httpRequestMessage.Headers.Add("Accept-Encoding", "gzip");
@@ -271,7 +271,7 @@ namespace WebApplicationBedsRateApi.Services
             }
             catch (Exception e)
             {
-                _logger.LogError(e.Message, e);
+                _logger.LogError(e, "{Message}", e.Message);
                 throw;
             }
         }
@@ -284,9 +284,9 @@ namespace WebApplicationBedsRateApi.Services
             {
                 HttpRequestMessage httpRequestMessage = new HttpRequestMessage();
                 httpRequestMessage.Method = HttpMethod.Get;
-                // This builds the same request as BookingList, with the same URL setting, method
-                // and query; only the values in bookingFilter can make the result differ.
-                httpRequestMessage.RequestUri = new Uri(Utils.GetUriWithQueryString<BookingFilter>(string.Format("{0}{1}", value.HotelBedsApitestUrl, value.HotelBedsBookingOperationUrl), bookingFilter));
+                // The same query as BookingList, sent to the reconfirmations address under the
+                // booking path.
+                httpRequestMessage.RequestUri = new Uri(Utils.GetUriWithQueryString<BookingFilter>(string.Format("{0}{1}/reconfirmations", value.HotelBedsApitestUrl, value.HotelBedsBookingOperationUrl), bookingFilter));
 
                 httpRequestMessage.Headers.Add("Accept", "application/json");
                 httpRequestMessage.Headers.Add("Accept-Encoding", "gzip");
@@ -313,7 +313,7 @@ namespace WebApplicationBedsRateApi.Services
             }
             catch (Exception e)
             {
-                _logger.LogError(e.Message, e);
+                _logger.LogError(e, "{Message}", e.Message);
                 throw;
             }
         }
@@ -356,7 +356,7 @@ namespace WebApplicationBedsRateApi.Services
             }
             catch (Exception e)
             {
-                _logger.LogError(e.Message, e);
+                _logger.LogError(e, "{Message}", e.Message);
                 throw;
             }
         }
@@ -399,7 +399,7 @@ namespace WebApplicationBedsRateApi.Services
             }
             catch (Exception e)
             {
-                _logger.LogError(e.Message, e);
+                _logger.LogError(e, "{Message}", e.Message);
                 throw;
             }
         }

@@ -75,7 +75,7 @@ namespace WebApplicationBedsRateApi.Services
             }
             catch (Exception ex)
             {
-                _logger.LogError(ex.Message, ex);
+                _logger.LogError(ex, "{Message}", ex.Message);
                 throw;
             }
         }
@@ -113,7 +113,7 @@ namespace WebApplicationBedsRateApi.Services
             }
             catch (Exception ex)
             {
-                _logger.LogError(ex.Message, ex);
+                _logger.LogError(ex, "{Message}", ex.Message);
                 throw;
             }
         }
@@ -148,7 +148,7 @@ namespace WebApplicationBedsRateApi.Services
             }
             catch (Exception ex)
             {
-                _logger.LogError(ex.Message, ex);
+                _logger.LogError(ex, "{Message}", ex.Message);
                 throw;
             }
         }
@@ -216,7 +216,7 @@ namespace WebApplicationBedsRateApi.Services
             }
             catch (Exception ex)
             {
-                _logger.LogError(ex.Message, ex);
+                _logger.LogError(ex, "{Message}", ex.Message);
                 throw;
             }
         }
@@ -251,7 +251,7 @@ namespace WebApplicationBedsRateApi.Services
             }
             catch (Exception ex)
             {
-                _logger.LogError(ex.Message, ex);
+                _logger.LogError(ex, "{Message}", ex.Message);
                 throw;
             }
         }

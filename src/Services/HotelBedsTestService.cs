@@ -64,7 +64,7 @@ namespace WebApplicationBedsRateApi.Services
             }
             catch (Exception ex)
             {
-                _logger.LogError(ex.Message, ex);
+                _logger.LogError(ex, "{Message}", ex.Message);
                 throw;
             }
         }

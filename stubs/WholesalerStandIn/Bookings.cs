@@ -60,15 +60,30 @@ static class Bookings
         });
 
         // filterType CREATION (the default) or CHECKIN says which date start and end bound; status ALL keeps every status.
-        app.MapGet("/booking/bookings", (HttpRequest request) =>
+        IEnumerable<JsonObject> Wanted(HttpRequest request)
         {
             string start = request.Query["start"], end = request.Query["end"], status = request.Query["status"];
             Func<JsonObject, string> date = booking => request.Query["filterType"] == "CHECKIN" ? (string)booking["hotel"]["checkIn"] : (string)booking["creationDate"];
+            return bookings.Where(booking =>
+                (string.IsNullOrEmpty(start) || string.CompareOrdinal(date(booking), start) >= 0) && (string.IsNullOrEmpty(end) || string.CompareOrdinal(date(booking), end) <= 0)
+                && (string.IsNullOrEmpty(status) || status == "ALL" || (string)booking["status"] == status) && Stand.In(request, "clientReference", booking["clientReference"])
+                && Stand.In(request, "hotel", booking["hotel"]["code"]) && Stand.In(request, "references", booking["reference"]));
+        }
+
+        app.MapGet("/booking/bookings", (HttpRequest request) =>
+        {
             lock (bookings)
-                return Stand.Page(request, "bookings", bookings.Where(booking =>
-                    (string.IsNullOrEmpty(start) || string.CompareOrdinal(date(booking), start) >= 0) && (string.IsNullOrEmpty(end) || string.CompareOrdinal(date(booking), end) <= 0)
-                    && (string.IsNullOrEmpty(status) || status == "ALL" || (string)booking["status"] == status) && Stand.In(request, "clientReference", booking["clientReference"])
-                    && Stand.In(request, "hotel", booking["hotel"]["code"]) && Stand.In(request, "references", booking["reference"])).Select(booking => booking.DeepClone()).ToList());
+                return Stand.Page(request, "bookings", Wanted(request).Select(booking => booking.DeepClone()).ToList());
+        });
+
+        // The hotel's own confirmation number, made from the hotel code and the reference, of each booking the same filters keep.
+        app.MapGet("/booking/bookings/reconfirmations", (HttpRequest request) =>
+        {
+            lock (bookings)
+                return Stand.Page(request, "bookings", Wanted(request).Select(booking => (JsonNode)new JsonObject
+                {
+                    ["reference"] = booking["reference"].DeepClone(), ["clientReference"] = booking["clientReference"]?.DeepClone(), ["hotelConfirmationNumber"] = $"H{booking["hotel"]["code"]}-{booking["reference"]}"
+                }).ToList());
         });
 
         app.MapGet("/booking/bookings/{reference}", (string reference) =>

@@ -65,6 +65,8 @@ namespace WebApplicationBedsRateApi.Tests
 
             var found = await GetBookingAsync(client, (string)booking["reference"]);
             Assert.Equal("Paz", (string)found["holder"]["surname"]);
+            var unknown = await client.GetAsync($"api/HotelBedsBookingApi/GetBooking?_bookingId={Uri.EscapeDataString(booking["reference"] + "#2")}&_language=ENG").ReadAsync();
+            Assert.Equal(0, (int)unknown["nResult"]);
         }
 
         [Fact]
@@ -92,6 +94,7 @@ namespace WebApplicationBedsRateApi.Tests
             var list = await client.GetAsync($"api/HotelBedsBookingApi/BookingReconfirmationList?_references={first}&_references={second}").WholesalerAnswerAsync();
 
             Assert.Equal(new[] { first, second }, list["bookings"].Select(booking => (string)booking["reference"]));
+            Assert.All(list["bookings"], booking => Assert.False(string.IsNullOrEmpty((string)booking["hotelConfirmationNumber"])));
         }
 
         [Fact]
