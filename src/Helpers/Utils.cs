@@ -153,7 +153,7 @@ namespace WebApplicationBedsRateApi.Helpers
                     stringBuilderUri.Append(flag ? '&' : '?');
                     stringBuilderUri.Append(entry.Key);
                     stringBuilderUri.Append('=');
-                    stringBuilderUri.Append(entry.Value);
+                    stringBuilderUri.Append(Uri.EscapeDataString(entry.Value));
                     flag = true;
                 }
             }
