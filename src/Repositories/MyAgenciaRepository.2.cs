@@ -57,7 +57,7 @@ namespace WebApplicationBedsRateApi.Repositories
         public async Task<int> GetAgenciaVerificarExistencia(string sNroDocumento)
         {
             var result = await (from agencia in _dbContext.agencia_beds
-                                where agencia.vcCodigoDocumento.Equals(sNroDocumento)
+                                where agencia.vcNroDocumento.Equals(sNroDocumento)
                                 select agencia).FirstOrDefaultAsync();                
 
             int iExiste = result == null ? 0 : 1;
@@ -68,16 +68,15 @@ namespace WebApplicationBedsRateApi.Repositories
         public async Task<List<Relation_AgenciaUser>> GetAgencias()
         {
             var result = await ( from agencia in _dbContext.agencia_beds
-                                join user in _dbContext.AgenciaUser
+                                join user in _dbContext.usuario_beds
                                 on agencia.iIdAgencia equals user.iIdAgencia
-                                where agencia.bActivoAgencia == 1 && user.iIdUsuario == 1
+                                where agencia.bActivo && user.iIdUsuario == 1
                                 select new Relation_AgenciaUser {
                                     iIdAgencia = agencia.iIdAgencia,
-                                    vcCodigoDocumento = agencia.vcCodigoDocumento,
-                                    vcRazonSocialAgencia = agencia.vcRazonSocialAgencia,
-                                    vcNombreRepresentante = user.vcNombreUsuario,
-                                    vcApellidoRepresentante = user.vcApellidoUsuario,
-                                    vcTelefonoAgencia = agencia.vcTelefonoAgencia,
+                                    vcNroDocumento = agencia.vcNroDocumento,
+                                    vcRazonSocial = agencia.vcRazonSocial,
+                                    vcRepresentanteLegal = user.vcNombre + " " + user.vcApellido,
+                                    vcTelefono = agencia.vcTelefono,
                                     vcCorreoElectronico = agencia.vcCorreoElectronico
                                 } )
                                 .ToListAsync();                
@@ -99,12 +98,12 @@ namespace WebApplicationBedsRateApi.Repositories
             var existingAgencia = _dbContext.agencia_beds.Where(loc => loc.iIdAgencia == id).FirstOrDefault();
             if (existingAgencia != null)
             {
-                existingAgencia.vcCodigoDocumento = agencia.vcCodigoDocumento;
-                existingAgencia.vcRazonSocialAgencia = agencia.vcRazonSocialAgencia;
+                existingAgencia.vcNroDocumento = agencia.vcNroDocumento;
+                existingAgencia.vcRazonSocial = agencia.vcRazonSocial;
                 existingAgencia.vcRepresentanteLegal = agencia.vcRepresentanteLegal;
-                existingAgencia.vcTelefonoAgencia = agencia.vcTelefonoAgencia;
+                existingAgencia.vcTelefono = agencia.vcTelefono;
                 existingAgencia.vcCorreoElectronico = agencia.vcCorreoElectronico;
-                existingAgencia.vcDireccionAgencia = agencia.vcDireccionAgencia;
+                existingAgencia.vcDireccion = agencia.vcDireccion;
 
                 result = await _dbContext.SaveChangesAsync();
             }

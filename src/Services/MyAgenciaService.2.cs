@@ -61,6 +61,10 @@ namespace WebApplicationBedsRateApi.Services
         {
             var _result = new MaeJsonListDataResponse();
             var myAgencia = await _myAgenciaRepository.GetAgenciaxBy(iIdAgencia);
+            if (myAgencia == null)
+            {
+                return new NotFoundResult();
+            }
 
             // meta
             var _result_meta_view_column = new MaeJsonListMetaViewColumnsResponse();
@@ -71,7 +75,7 @@ namespace WebApplicationBedsRateApi.Services
             _result_meta_view_columns.Add(_result_meta_view_column);
 
             var _result_meta_size = new MaeJsonListMetaSizeResponse();
-            _result_meta_size.nTotalCount = 5;
+            _result_meta_size.nTotalCount = 1;
             _result_meta_size.nPageCount = 1;
             _result_meta_size.nPageSize = 20;
             _result_meta_size.nCurrentPage = 1;
@@ -95,12 +99,12 @@ namespace WebApplicationBedsRateApi.Services
             var result = -1;
 
             Mysql_Agencia _mysqlAgencia = new Mysql_Agencia();
-            _mysqlAgencia.vcCodigoDocumento = agencia.vcCodigoDocumento;
-            _mysqlAgencia.vcRazonSocialAgencia = agencia.vcRazonSocialAgencia;
-            _mysqlAgencia.vcRepresentanteLegal = agencia.vcRepresentanteLegal;
-            _mysqlAgencia.vcTelefonoAgencia = agencia.vcTelefonoAgencia;
-            _mysqlAgencia.vcCorreoElectronico = agencia.vcCorreoElectronico;
-            _mysqlAgencia.vcDireccionAgencia = agencia.vcDireccionAgencia;
+            _mysqlAgencia.vcNroDocumento = agencia.sNroDocumento;
+            _mysqlAgencia.vcRazonSocial = agencia.sRazonSocial;
+            _mysqlAgencia.vcRepresentanteLegal = agencia.sRepresentanteLegal;
+            _mysqlAgencia.vcTelefono = agencia.sTelefono;
+            _mysqlAgencia.vcCorreoElectronico = agencia.sCorreoElectronico;
+            _mysqlAgencia.vcDireccion = agencia.sDireccion;
 
             result = await _myAgenciaRepository.UpdateAgencia(id, _mysqlAgencia);
 

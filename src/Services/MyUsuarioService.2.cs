@@ -103,6 +103,10 @@ namespace WebApplicationBedsRateApi.Services
         {
             var _result = new MaeJsonListDataResponse();
             var myUsuario = await _myUsuarioRepository.GetUserxBy(iIdUsuario, iIdAgencia);
+            if (myUsuario == null)
+            {
+                return new NotFoundResult();
+            }
 
             // meta
             var _result_meta_view_column = new MaeJsonListMetaViewColumnsResponse();
@@ -113,7 +117,7 @@ namespace WebApplicationBedsRateApi.Services
             _result_meta_view_columns.Add(_result_meta_view_column);
 
             var _result_meta_size = new MaeJsonListMetaSizeResponse();
-            _result_meta_size.nTotalCount = 5;
+            _result_meta_size.nTotalCount = 1;
             _result_meta_size.nPageCount = 1;
             _result_meta_size.nPageSize = 20;
             _result_meta_size.nCurrentPage = 1;
